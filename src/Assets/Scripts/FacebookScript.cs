@@ -1,0 +1,101 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using System.Linq;
+using Facebook.Unity;
+
+public class FBScript : MonoBehaviour {
+
+	public GameObject DialogLoggedIn;
+	public GameObject DialogLoggedOut;
+	public GameObject DialogUsername;
+	public GameObject DialogProfilePic;
+
+	List<object> scoresList;
+	public GameObject ScoreEntryPanel;
+	public GameObject ScoreScrollList;
+	public AudioClip buttonPressS;
+	int saved_best;
+
+	public bool logged_in_with_read_permissions;
+
+	public static FBScript instance = null;
+
+	private void Awake() {
+		if (instance == null) {
+			instance = this;
+		} else {
+			Destroy (this.gameObject);
+		}
+		FacebookManager.Instance.InitFB ();
+		DealWithFBMenus (FB.IsLoggedIn);
+	}
+
+	//******************Facebook integration ***********************
+	public void FBlogin()
+	{
+		SoundManager.instance.PlaySingle (buttonPressS);
+
+		List<string> permissions = new List<string> ();
+		permissions.Add ("public_profile");
+		permissions.Add ("publish_actions");
+		permissions.Add ("user_friends");
+		FB.LogInWithReadPermissions(new List<string> { "public_profile"}, AuthCallBack);
+	}
+		
+	//Login with Read Permission
+	void AuthCallBack(IResult result){
+		if (result.Error != null) {
+		} else {
+			var perms = AccessToken.CurrentAccessToken.Permissions;
+
+			if (perms.Contains ("public_profile") && FB.IsLoggedIn) {
+				FacebookManager.Instance.IsLoggedIn = true; 
+				FacebookManager.Instance.GetProfile ();
+				SyncClient.instance.FBHasLoggedIn (AccessToken.CurrentAccessToken.TokenString, AccessToken.CurrentAccessToken.UserId);
+				DealWithFBMenus (FB.IsLoggedIn);
+			} else {
+			}
+		}
+	}
+
+	public void DealWithFBMenus(bool isLoggedIn)
+	{
+		if (isLoggedIn)
+		{
+		}
+		else
+		{
+		}
+	}
+     
+	public void Share() {
+	}
+
+	public void Invite()
+	{
+	}
+
+	//****Challenge Friends**** 
+	public void ShareWithUsers ()
+	{
+	}
+
+	//**********Query Scores*******
+	public void QueryScores ()
+	{
+		FB.API ("/app/scores?fields=score,user.limit(30)", HttpMethod.GET, ScoresCallback);
+	}
+
+	void ScoresCallback(IResult result)
+	{
+	}
+
+
+	public void SetScore ()
+	{
+	}
+
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class RemoveAdsDebug : MonoBehaviour
+{
+	public void DisableAds()
+	{
+	}
+}

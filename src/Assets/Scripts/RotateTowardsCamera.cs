@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class RotateTowardsCamera : MonoBehaviour 
+{
+
+	Vector3 target;
+	void Update () 
+	{
+		transform.LookAt (Camera.main.transform);
+	}
+}

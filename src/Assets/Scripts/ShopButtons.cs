@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class ShopButtons : MonoBehaviour 
+{
+	public void backButton()
+	{
+		SceneManager.LoadScene ("MenuScene");
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using Facebook.Unity;
+using Amazon.CognitoSync.SyncManager;
+
+public class UpdateFacebookScores : MonoBehaviour {
+
+    public FBScript fb_script;
+
+    void OnEnable() {
+        if (FB.IsLoggedIn) {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class particlescript : MonoBehaviour
+{
+
+    public GameObject gem;
+
+    public GameObject particle;
+
+    void OnEnable()
+    {
+
+        if (particle != null) {
+            particle.SetActive(false);
+        }
+
+        gem.SetActive(true);
+    }
+}
