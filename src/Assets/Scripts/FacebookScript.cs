@@ -63,22 +63,35 @@ public class FBScript : MonoBehaviour {
 	{
 		if (isLoggedIn)
 		{
+			DialogLoggedIn.SetActive (true);
+			DialogLoggedOut.SetActive (false);
+			DialogUsername.SetActive (true);
+			DialogProfilePic.SetActive (true);
+			DialogUsername.GetComponent<Text> ().text = FacebookManager.Instance.ProfileName;
+			DialogProfilePic.GetComponent<Image> ().sprite = FacebookManager.Instance.ProfilePic;
 		}
 		else
 		{
+			DialogLoggedIn.SetActive (false);
+			DialogLoggedOut.SetActive (true);
+			DialogUsername.SetActive (false);
+			DialogProfilePic.SetActive (false);
 		}
 	}
      
 	public void Share() {
+		FacebookManager.Instance.Share ();
 	}
 
 	public void Invite()
 	{
+		FacebookManager.Instance.Invite ();
 	}
 
 	//****Challenge Friends**** 
 	public void ShareWithUsers ()
 	{
+		FacebookManager.Instance.ShareWithUsers ();
 	}
 
 	//**********Query Scores*******
@@ -89,11 +102,34 @@ public class FBScript : MonoBehaviour {
 
 	void ScoresCallback(IResult result)
 	{
+		if (result.Error != null) {
+			Debug.Log (result.Error);
+			return;
+		}
+		scoresList = result.ResultDictionary ["data"] as List<object>;
+
+		while (ScoreScrollList.transform.childCount > 0) {
+			DestroyImmediate (ScoreScrollList.transform.GetChild (0).gameObject);
+		}
+		foreach (Dictionary<string, object> entry in scoresList) {
+			GameObject panel = Instantiate (ScoreEntryPanel);
+			panel.transform.SetParent (ScoreScrollList.transform);
+			panel.SetActive (true);
+			Text[] texts = panel.GetComponentsInChildren<Text> ();
+			texts [0].text = ((Dictionary<string, object>)entry ["user"]) ["name"].ToString ();
+			texts [1].text = entry ["score"].ToString ();
+		}
 	}
 
 
 	public void SetScore ()
 	{
+		if (ScoreManager.currentBest > saved_best) {
+			saved_best = ScoreManager.currentBest;
+			FB.API ("/me/scores?score=" + ScoreManager.currentBest, HttpMethod.POST, delegate(IGraphResult result) {
+				Debug.Log ("Score posted: " + result.RawResult);
+			});
+		}
 	}
 
 

@@ -66,6 +66,7 @@ public class ScoreManager : MonoBehaviour
 		if (currentBest > SecurePlayerPrefs.GetInt ("HighScore", "PREFS_PASSWORD_PLACEHOLDER"))
         {
 			SecurePlayerPrefs.SetInt ("HighScore", currentBest, "PREFS_PASSWORD_PLACEHOLDER");
+			SyncClient.instance.ChangeBestScore (currentBest);
 		}
 	}
 }

@@ -8,6 +8,8 @@ public class UpdateFacebookScores : MonoBehaviour {
 
     void OnEnable() {
         if (FB.IsLoggedIn) {
+            fb_script.SetScore();
+            fb_script.QueryScores();
         }
     }
 }
