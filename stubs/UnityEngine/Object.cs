@@ -90,11 +90,11 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject copy = CopyHierarchy(go, null, map);
 			copy.name = go.name + "(Clone)";
-			copy.transform.position = position;
-			copy.transform.rotation = rotation;
 			foreach (var pair in map)
 				if (pair.Key is Component)
 					CopyFields(pair.Key, pair.Value, map);
+			copy.transform.position = position;
+			copy.transform.rotation = rotation;
 			if (!Engine.building)
 				Engine.Refresh(copy);
 			if (original is Component)
