@@ -53,7 +53,7 @@ public static class Program
 				loader.SendMessage("LoadTheNextLevel");
 			}
 			var bar = LoadingBarScript.instance;
-			if (bar != null && bar.loading_text.text + " " + bar.loading_percent.text != shown)
+			if (bar != null && bar.loading_percent.text != "" && bar.loading_text.text + " " + bar.loading_percent.text != shown)
 			{
 				shown = bar.loading_text.text + " " + bar.loading_percent.text;
 				Console.WriteLine(shown);

@@ -253,7 +253,6 @@ namespace UnityEngine
 			Time.deltaTime = (1f / 60f) * Time.timeScale;
 			Time.time_now += Time.deltaTime;
 			Time.time = (float)Time.time_now;
-			Time.frameCount = frame;
 			foreach (var go in objects.ToArray())
 				foreach (var b in go.components.OfType<MonoBehaviour>().ToArray())
 					if (b.live && !b.started && !b.destroyed)
@@ -415,7 +414,6 @@ namespace UnityEngine
 		public static float deltaTime;
 		public static float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1f;
-		public static int frameCount;
 
 		internal static void Reset()
 		{
@@ -423,7 +421,6 @@ namespace UnityEngine
 			time = 0;
 			deltaTime = 0;
 			timeScale = 1f;
-			frameCount = 0;
 		}
 	}
 }

@@ -7,9 +7,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { WindowsPlayer, LinuxPlayer, OSXPlayer, Android, IPhonePlayer }
+	public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
-	public enum SystemLanguage { English, French, German, Spanish, Italian, Japanese, Unknown }
+	public enum SystemLanguage { English, French, German, Spanish, Japanese }
 
 	public static class Application
 	{
@@ -255,7 +255,7 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public float pixelsPerUnit = 100f;
+		const float pixelsPerUnit = 100f;
 
 		public static Camera main
 		{

@@ -51,11 +51,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name + " (" + GetType().Name + ")";
-		}
-
 		public static void Destroy(Object obj)
 		{
 			if (obj) Engine.pending_destroy.Add(obj);
@@ -180,8 +175,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name) : this(name, false) { }
 
 		public GameObject(string name, params Type[] components) : this(name, components.Contains(typeof(RectTransform)))
@@ -209,11 +202,6 @@ namespace UnityEngine
 		public Transform transform
 		{
 			get { return (Transform)components[0]; }
-		}
-
-		public GameObject gameObject
-		{
-			get { return this; }
 		}
 
 		public bool activeSelf

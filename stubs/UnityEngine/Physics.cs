@@ -29,7 +29,7 @@ namespace UnityEngine
 			get { return is_enabled && !destroyed && gameObject.activeInHierarchy; }
 		}
 
-		public Rigidbody attachedRigidbody
+		internal Rigidbody attachedRigidbody
 		{
 			get { return GetComponentInParent<Rigidbody>(); }
 		}
@@ -51,7 +51,6 @@ namespace UnityEngine
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal override Vector3 HalfSize
@@ -59,12 +58,11 @@ namespace UnityEngine
 			get { Vector3 s = Abs(transform.lossyScale); return Vector3.one * radius * System.Math.Max(s.x, System.Math.Max(s.y, s.z)); }
 		}
 
-		internal override Vector3 LocalCentre { get { return center; } }
+		internal override Vector3 LocalCentre { get { return Vector3.zero; } }
 	}
 
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 		public float height = 2f;
 
@@ -73,13 +71,12 @@ namespace UnityEngine
 			get { Vector3 s = Abs(transform.lossyScale); return new Vector3(radius * s.x, System.Math.Max(height / 2f, radius) * s.y, radius * s.z); }
 		}
 
-		internal override Vector3 LocalCentre { get { return center; } }
+		internal override Vector3 LocalCentre { get { return Vector3.zero; } }
 	}
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public bool useGravity = true;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
@@ -90,8 +87,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
 
 		public Transform transform
 		{
@@ -149,7 +144,7 @@ namespace UnityEngine
 				if (miss || inside || enter > exit || exit <= 1e-4f || enter > best)
 					continue;
 				best = enter;
-				hit = new RaycastHit { collider = c, distance = enter, point = origin + d * enter };
+				hit = new RaycastHit { collider = c };
 			}
 			return hit.collider != null;
 		}
@@ -187,8 +182,7 @@ namespace UnityEngine
 			{
 				var own = body.GetComponentsInChildren<Collider>().Where(c => c.Live && !c.isTrigger).ToList();
 				float previous_bottom = own.Count > 0 ? own.Min(c => c.Min.y) : body.transform.position.y;
-				if (body.useGravity)
-					body.velocity += new Vector3(0f, -9.81f, 0f) * dt;
+				body.velocity += new Vector3(0f, -9.81f, 0f) * dt;
 				body.transform.position += body.velocity * dt;
 				foreach (var c in own)
 					foreach (var ground in all.Where(g => !g.isTrigger && g.attachedRigidbody == null))

@@ -27,11 +27,10 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Space, Return, Escape, P, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, LeftArrow, RightArrow, Mouse0
+		Space, P
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch
 	{
