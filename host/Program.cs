@@ -25,7 +25,14 @@ public static class Program
 			if (line.Trim().Length == 0)
 				continue;
 			Console.WriteLine("> " + line.Trim());
-			Console.WriteLine(Command(line));
+			try
+			{
+				Console.WriteLine(Command(line));
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("could not run \"" + line.Trim() + "\": " + e.Message);
+			}
 		}
 	}
 

@@ -30,6 +30,11 @@ namespace GooglePlayGames
 		Dictionary<string, long> best = new Dictionary<string, long>();
 		bool authenticated;
 
+		static PlayGamesPlatform()
+		{
+			Engine.OnReset += () => instance = null;
+		}
+
 		public static void InitializeInstance(PlayGamesClientConfiguration config)
 		{
 			instance = new PlayGamesPlatform();

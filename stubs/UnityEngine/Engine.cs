@@ -285,7 +285,16 @@ namespace UnityEngine
 			var calls = later.ToList();
 			later.Clear();
 			foreach (var call in calls)
-				call();
+			{
+				try
+				{
+					call();
+				}
+				catch (Exception e)
+				{
+					Debug.LogException(e);
+				}
+			}
 			RunCoroutines(false);
 			Broadcast("LateUpdate", b => b.started);
 			RunCoroutines(true);

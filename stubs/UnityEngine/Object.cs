@@ -303,7 +303,14 @@ namespace UnityEngine
 				if (m == null)
 					continue;
 				received = true;
-				m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { Engine.Convert(arg, m.GetParameters()[0].ParameterType) });
+				try
+				{
+					m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { Engine.Convert(arg, m.GetParameters()[0].ParameterType) });
+				}
+				catch (TargetInvocationException e)
+				{
+					Debug.LogException(e.InnerException);
+				}
 			}
 			if (!received)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
