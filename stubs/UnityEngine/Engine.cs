@@ -97,7 +97,6 @@ namespace UnityEngine
 			loaded_scenes.Add(name);
 			bool outer = building;
 			building = true;
-			int first = built.Count;
 			try
 			{
 				builder();
@@ -120,13 +119,12 @@ namespace UnityEngine
 		// Brings each behaviour of go and its children in line with its active and enabled state.
 		internal static void Refresh(GameObject go)
 		{
-			bool active = go.activeInHierarchy;
 			foreach (var c in go.components.ToArray())
 			{
 				var b = c as Behaviour;
 				if (b == null || b.destroyed)
 					continue;
-				if (active && !b.awoken)
+				if (go.activeInHierarchy && !b.awoken)
 				{
 					b.awoken = true;
 					Send(b, "Awake");
