@@ -298,10 +298,12 @@ public class JobTests : GameTest
 		Program.Start();
 		Play();
 		Run("key P");
+		Run("click CharButton2 ButtonPress");
+		Run("click PurchaseDialog Buy");
 		Run("pause");
 		Run("click FBScript FBlogin");
 		Run("frames 2");
-		Assert.Contains("Change gems: 112", log);
+		Assert.Contains("Change gems: 62", log);
 		Assert.Equal("1001", SyncClient.instance.player_info.Get("FacebookId"));
 
 		FB.StandInUserId = "2002";
@@ -311,12 +313,17 @@ public class JobTests : GameTest
 		Assert.Null(SyncClient.instance.player_info.Get("gems"));
 		Assert.Equal("2002", SyncClient.instance.player_info.Get("FacebookId"));
 
+		// This device forgets the gems and the Ghost; the first user's cloud data brings them back.
+		var ghost = GamePlayController.instance.unlocked_characters.Single(c => c.model_type == GamePlayController.Model.GHOST);
+		ghost.unlocked = false;
+		Find<Image>("CharImage2").color = Color.black;
 		PickUpManager.instance.gemScore = 0;
 		FB.StandInUserId = "1001";
 		Run("click FBScript FBlogin");
 		Run("frames 2");
-		Assert.Equal(112, PickUpManager.instance.gemScore);
-		Assert.True(GamePlayController.instance.unlocked_characters.Single(c => c.model_type == GamePlayController.Model.CUBE).unlocked);
+		Assert.Equal(62, PickUpManager.instance.gemScore);
+		Assert.True(ghost.unlocked);
+		Assert.Equal(Color.white, Find<Image>("CharImage2").color);
 	}
 
 	[Fact]
@@ -386,13 +393,14 @@ public class JobTests : GameTest
 		Assert.Equal(1, new[] { "RockA", "RockB" }.Count(n => Find(n).activeSelf));
 		Assert.Equal("StarAni", Find<Animator>("StarAnim0").state);
 		Assert.True(Find<MeshRenderer>("CubeTrail").material.HasProperty("_EmissionColor"));
-		Assert.True(Find<MeshRenderer>("ColourCube").material.HasProperty("_Color"));
+		Assert.Contains(Find<MeshRenderer>("ColourCube").material.color, Find<cubecolourchange>("ColourCube").colour);
+		Assert.Equal(0f, Find<Animator>("Glow").speed);
 		var wind = Find<WindZone>("Snow");
 		var text = Find("FloatText").transform.position;
 		Run("frames 900");
 		Assert.NotEqual(0f, wind.windMain);
 		Assert.NotEqual(text, Find("FloatText").transform.position);
-		Assert.Equal(1f, Find<Animator>("Glow").speed);
+		Until(() => Find<Animator>("Glow").speed == 1f, 600);
 		Assert.Equal(Quaternion.LookRotation(Find("Main Camera").transform.position - Find("Billboard").transform.position), Find("Billboard").transform.rotation);
 		Assert.NotEqual(Quaternion.identity, Find("SelectionSpin").transform.rotation);
 

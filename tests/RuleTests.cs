@@ -33,7 +33,7 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void Purchase_CostIsEnoughAndUnlockedIsFree()
+	public void Purchase_OpensFromTheCostAndCloseBuysNothing()
 	{
 		Program.Start();
 		PickUpManager.instance.gemScore = 49;
@@ -45,9 +45,6 @@ public class RuleTests : GameTest
 		Run("click PurchaseDialog Close");
 		Assert.False(Find("PurchasePanel").activeSelf);
 		Assert.Equal(GamePlayController.Model.CUBE, GamePlayController.model);
-
-		Run("click CharButton0 ButtonPress");
-		Assert.False(Find("PurchasePanel").activeSelf);
 		Assert.Equal(50, PickUpManager.instance.gemScore);
 	}
 

@@ -95,7 +95,7 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		// Every line the game logs, for the host's output.
+		// Every line the game logs, for tests to read what the game said.
 		public static event Action<string> OnLog;
 
 		static void Write(string kind, object message)

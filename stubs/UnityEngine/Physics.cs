@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { VelocityChange }
 
 	public abstract class Collider : Component
 	{
@@ -80,7 +80,7 @@ namespace UnityEngine
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
-			velocity += mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime;
+			velocity += force;
 		}
 	}
 

@@ -103,7 +103,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Additive }
 
 	public static class SceneManager
 	{
@@ -124,10 +124,6 @@ namespace UnityEngine.SceneManagement
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation { scene = name };
-			if (mode == LoadSceneMode.Single)
-				foreach (var go in Engine.objects.ToArray())
-					if (go.transform.parent == null && go.scene != Engine.DontDestroyScene)
-						Object.Destroy(go);
 			Engine.loading.Add(op);
 			return op;
 		}

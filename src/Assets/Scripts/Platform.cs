@@ -10,13 +10,6 @@ public class Platform : MonoBehaviour
 	public Platform connected_platform;
 	public Splitter connected_splitter;
 
-	void OnDrawGizmosSelected()
-	{
-		Gizmos.color = Color.blue;
-
-		Gizmos.DrawLine (start_connection.position, start_connection.position + start_connection.forward * connected_distance);
-	}
-
 	public virtual void FindConnected()
 	{
 		connected_platform = null;
