@@ -111,6 +111,23 @@ public static class Program
 					go.SendMessage(w[2], arg);
 				Engine.Frame();
 				break;
+			case "drag" when w.Length == 3 && float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx):
+				var dragged = Scenes.Find(w[1]);
+				if (dragged == null)
+					return "no object named " + w[1];
+				var scroll = dragged.GetComponent<UnityEngine.UI.ScrollRect>();
+				if (scroll == null)
+					return w[1] + " has no ScrollRect";
+				// The finger goes down, moves the ScrollRect's content over a few frames, and lifts.
+				dragged.SendMessage("StartDrag");
+				for (int i = 0; i < 5; i++)
+				{
+					scroll.content.anchoredPosition += new Vector2(dx / 5, 0);
+					Engine.Frame();
+				}
+				dragged.SendMessage("EndDrag");
+				Engine.Frame();
+				break;
 			case "pause":
 				Engine.SendToAll("OnApplicationPause", true);
 				break;

@@ -25,11 +25,12 @@ public class JobTests : GameTest
 	public void PlayARun_SpawnsOnFirstPlatformAndRunsTheScore()
 	{
 		Program.Start();
-		Assert.Equal(new Vector3(0, 0.4f, 0), Runner.transform.position);
+		Assert.Equal(Find("Platform0").transform.position.z, Runner.transform.position.z);
 		Assert.Equal(GamePlayController.State.MAIN_MENU, GamePlayController.current_state);
 		Play();
 		Assert.Equal(GamePlayController.State.GAME, GamePlayController.current_state);
 		Run("frames 60");
+		Assert.Equal(0.4f, Runner.transform.position.y, 1);
 		Assert.True(Runner.transform.position.z > 2f);
 		Assert.InRange(ScoreManager.score, 4, 6);
 	}
@@ -85,16 +86,22 @@ public class JobTests : GameTest
 		Assert.Equal(ScoreManager.score.ToString(), Find<Text>("MenuScore").text);
 		Assert.False(Find("Splitter").GetComponents<BoxCollider>()[1].enabled);
 
+		int died_at = ScoreManager.score;
 		Run("key Space");
 		Assert.Equal(GamePlayController.State.GAME, GamePlayController.current_state);
-		Assert.Equal(new Vector3(0, 0.4f, 0), Runner.transform.position);
+		Assert.Equal(Find("Platform0").transform.position + Runner.offset, Runner.transform.position);
 		Assert.True(Find("Splitter").GetComponents<BoxCollider>()[1].enabled);
+		Run("frames 60");
+		Assert.True(Find("GameUI").activeSelf);
+		Assert.False(Find("MainMenu").activeSelf);
+		Assert.True(ScoreManager.score > died_at);
 
 		Until(() => GamePlayController.character_list.Count == 0);
 		Until(() => GamePlayController.current_state == GamePlayController.State.MAIN_MENU_AFTER_FIRST, 40);
 		Play();
-		Assert.InRange(ScoreManager.score, 0, 1);
-		Assert.Equal(new Vector3(0, 0.4f, 0), Runner.transform.position);
+		Assert.Equal(Find("Platform0").transform.position.z, Runner.transform.position.z, 0);
+		Run("frames 60");
+		Assert.InRange(ScoreManager.score, 1, 7);
 	}
 
 	[Fact]
@@ -116,6 +123,20 @@ public class JobTests : GameTest
 		Assert.InRange(ScoreManager.score - before, 9, 12);
 		Assert.Equal(ScoreManager.score, ScoreManager.currentBest);
 		Assert.Equal(ScoreUpdate.instance.score.ToString(), Find<Text>("Score").text);
+
+		// Each new run rolls the ×2, the ×3 and the speed boost again.
+		var pickups = new[] { pickup, Find("TimesThreePickup"), Find("SpeedBoost") };
+		foreach (var p in pickups)
+			p.SetActive(false);
+		var seen = new bool[pickups.Length];
+		var map = Find<MapSegmentController>("MapController");
+		Until(() =>
+		{
+			map.Init();
+			for (int i = 0; i < pickups.Length; i++)
+				seen[i] |= pickups[i].activeSelf;
+			return seen.All(s => s);
+		}, 500);
 	}
 
 	[Fact]
@@ -186,14 +207,17 @@ public class JobTests : GameTest
 		Assert.Equal(Color.white, Find<Image>("CharImage2").color);
 		Assert.True(Find("SelectedGHOST").activeSelf);
 		Assert.False(Find("SelectedCUBE").activeSelf);
-
-		Run("click CharButton0 ButtonPress");
-		Run("click CharButton2 ButtonPress");
-		Assert.Equal(GamePlayController.Model.GHOST, GamePlayController.model);
-		Assert.Equal(62, PickUpManager.instance.gemScore);
 		Assert.True(Find("GhostBackground").activeSelf);
 		Assert.False(Find("CubeBackground").activeSelf);
 		Assert.Equal("GhostTheme", Find<AudioSource>("Music").clip.name);
+
+		Run("click CharButton0 ButtonPress");
+		Assert.True(Find("CubeBackground").activeSelf);
+		Assert.Equal("CubeTheme", Find<AudioSource>("Music").clip.name);
+		Run("click CharButton2 ButtonPress");
+		Assert.Equal(GamePlayController.Model.GHOST, GamePlayController.model);
+		Assert.Equal(62, PickUpManager.instance.gemScore);
+		Assert.False(Find("PurchasePanel").activeSelf);
 		Assert.Equal("normal", Runner.GetComponentInChildren<MeshFilter>().mesh.name);
 
 		Find("ShopScroll").SetActive(false);
@@ -373,23 +397,29 @@ public class JobTests : GameTest
 		Assert.False(Find("FacebookDialog").activeSelf);
 
 		var cards = Find("Cards").GetComponent<RectTransform>();
-		Run("click TutorialPanel StartDrag");
-		cards.anchoredPosition = new Vector2(-200, 0);
-		Run("frames 1");
-		Run("click TutorialPanel EndDrag");
+		Run("drag TutorialPanel -300");
 		Run("frames 90");
 		Assert.Equal(-800f, cards.anchoredPosition.x, 0);
 		Assert.Equal(1f, Find<Image>("Pip1").color.a, 2);
 		Assert.Equal(0.3f, Find<Image>("Pip0").color.a, 2);
+		Run("drag TutorialPanel -300");
+		Run("frames 90");
+		Assert.Equal(-1600f, cards.anchoredPosition.x, 0);
+		Run("drag TutorialPanel 300");
+		Run("frames 90");
+		Assert.Equal(-800f, cards.anchoredPosition.x, 0);
+		Assert.Equal(1f, Find<Image>("Pip1").color.a, 2);
+		Assert.Equal(0.3f, Find<Image>("Pip2").color.a, 2);
 	}
 
 	[Fact]
 	public void VisualEffects_FollowTheCharacterAndTheRun()
 	{
 		Program.Start();
+		var segment = Find("Segment1").transform;
+		float sparks = Find("Sparks").transform.position.y;
+		Assert.True(segment.position.y < -0.5f);
 		Run("frames 30");
-		var candy = Find<ShaderScript>("Sky").candybotcolours;
-		Assert.Contains(candy, c => Vector3.Distance(new Vector3(c.r, c.g, c.b), new Vector3(RenderSettings.fogColor.r, RenderSettings.fogColor.g, RenderSettings.fogColor.b)) < 0.5f);
 		Assert.Equal(1, new[] { "RockA", "RockB" }.Count(n => Find(n).activeSelf));
 		Assert.Equal("StarAni", Find<Animator>("StarAnim0").state);
 		Assert.True(Find<MeshRenderer>("CubeTrail").material.HasProperty("_EmissionColor"));
@@ -397,8 +427,19 @@ public class JobTests : GameTest
 		Assert.Equal(0f, Find<Animator>("Glow").speed);
 		var wind = Find<WindZone>("Snow");
 		var text = Find("FloatText").transform.position;
-		Run("frames 900");
-		Assert.NotEqual(0f, wind.windMain);
+		bool rose = false, fell = false;
+		for (int i = 0; i < 7200 && !fell; i++)
+		{
+			Engine.Frame();
+			rose |= wind.windMain > 0.6f;
+			fell |= rose && wind.windMain < 0.4f;
+		}
+		Assert.True(fell);
+		Assert.True(segment.position.y > -0.01f);
+		Assert.Equal(sparks, Find("Sparks").transform.position.y, 1);
+		var sky = Find<ShaderScript>("Sky");
+		float Near(Color[] palette) => palette.Min(c => Vector3.Distance(new Vector3(c.r, c.g, c.b), new Vector3(RenderSettings.fogColor.r, RenderSettings.fogColor.g, RenderSettings.fogColor.b)));
+		Assert.True(Near(sky.candybotcolours) < 0.1f);
 		Assert.NotEqual(text, Find("FloatText").transform.position);
 		Until(() => Find<Animator>("Glow").speed == 1f, 600);
 		Assert.Equal(Quaternion.LookRotation(Find("Main Camera").transform.position - Find("Billboard").transform.position), Find("Billboard").transform.rotation);
@@ -407,6 +448,9 @@ public class JobTests : GameTest
 		var platform = Find<MeshRenderer>("Platform0").material;
 		Play();
 		Assert.True(platform.color.a > 0.9f);
+		Run("key P");
+		Run("click CharButton2 ButtonPress");
+		Run("click PurchaseDialog Buy");
 		var obstacle = Find<MeshRenderer>("ObstacleMesh").material;
 		RunTo(21.5f);
 		Assert.True(obstacle.color.a > 0.9f);
@@ -416,6 +460,7 @@ public class JobTests : GameTest
 		Assert.True(GameObject.Find("DeathParticleSystem(Clone)"));
 		Run("frames 60");
 		Assert.False(GameObject.Find("DeathParticleSystem(Clone)"));
+		Assert.True(Near(sky.ghostbotcolours) < 0.1f && Near(sky.candybotcolours) > 0.2f);
 	}
 
 	[Fact]

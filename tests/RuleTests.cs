@@ -67,13 +67,13 @@ public class RuleTests : GameTest
 		Program.Start();
 		Play();
 		Find("ExtraScorePickup").SetActive(false);
-		ScoreUpdate.instance.ScoreTimesThree();
+		Keep(Find("TimesThreePickup"));
+		RunTo(36.5f);
 		Assert.True(Find("ScoreX3").activeSelf);
 		Assert.False(Find("ScoreX2").activeSelf);
 		int before = ScoreManager.score;
 		Run("frames 60");
 		Assert.InRange(ScoreManager.score - before, 12, 18);
-		RunTo(23.5f);
 		Run("frames 600");
 		Assert.False(Find("ScoreX3").activeSelf);
 		before = ScoreManager.score;

@@ -247,7 +247,7 @@ namespace UnityEngine
 		public static float value { get { return (float)rng.NextDouble(); } }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 
-		// Excludes max, as Unity does; gives min when max is not above it.
-		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
+		// Excludes max, as Unity does, also when the bounds come reversed.
+		public static int Range(int min, int max) { return max < min ? rng.Next(max + 1, min + 1) : rng.Next(min, max); }
 	}
 }

@@ -188,7 +188,8 @@ namespace UnityEngine
 					foreach (var ground in all.Where(g => !g.isTrigger && g.attachedRigidbody == null))
 					{
 						float top = ground.Max.y;
-						if (!Overlap(c, ground, 0f) || previous_bottom < top - 0.05f)
+						// A body sunk less than half its half-height, as when the ground rises under it, is pushed out on top.
+						if (!Overlap(c, ground, 0f) || previous_bottom < top - c.HalfSize.y * 0.5f)
 							continue;
 						body.transform.position += new Vector3(0f, top - c.Min.y, 0f);
 						if (body.velocity.y < 0f)

@@ -21,6 +21,16 @@ public class CanvasesManager : MonoBehaviour
 		}
 	}
 
+	//Shows the HUD once a run is under way: a new one after its score is set to 0, or a continued one
+	void Update()
+	{
+		if (GamePlayController.current_state == GamePlayController.State.GAME && !game_ui.activeSelf)
+		{
+			main_menu.SetActive(false);
+			game_ui.SetActive(true);
+		}
+	}
+
 	public void OpenMainMenuAfterFirst()
 	{
 		GamePlayController.current_state = GamePlayController.State.MAIN_MENU_AFTER_FIRST;
@@ -50,7 +60,5 @@ public class CanvasesManager : MonoBehaviour
 		{
 			GamePlayController.current_state = GamePlayController.State.GAMESTART;
 		}
-		main_menu.SetActive(false);
-		game_ui.SetActive(true);
 	}
 }

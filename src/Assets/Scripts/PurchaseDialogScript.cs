@@ -24,6 +24,7 @@ public class PurchaseDialogScript : MonoBehaviour
 	{
 		GamePlayController.instance.UnlockCharacterFromDialog(index);
 		button.GetComponent<CharacterButtonUIScript>().ChangeSprite(true);
+		button.GetComponent<CharacterButtonUIScript>().ButtonPress();
 		Close();
 	}
 
