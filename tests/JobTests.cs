@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Facebook.Unity;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -290,6 +291,11 @@ public class JobTests : GameTest
 		Program.Start();
 		Assert.True(Find("DialogLoggedOut").activeSelf);
 		Assert.False(Find("DialogLoggedIn").activeSelf);
+		FB.StandInUserId = null;
+		Run("click FBScript FBlogin");
+		Assert.DoesNotContain(log, l => l.StartsWith("Exception"));
+		Assert.True(Find("DialogLoggedOut").activeSelf);
+		FB.StandInUserId = "1001";
 		Run("click Tutorial OpenTutorial");
 		Run("click FBScript FBlogin");
 		Assert.True(FB.IsLoggedIn);
@@ -355,6 +361,10 @@ public class JobTests : GameTest
 	{
 		Program.Start();
 		ScoreManager.currentBest = 40;
+		PlayGamesPlatform.StandInSignInFails = true;
+		Run("click Leaderboards Leaderboards");
+		Run("frames 700");
+		PlayGamesPlatform.StandInSignInFails = false;
 		Run("click Leaderboards Leaderboards");
 		Assert.DoesNotContain(log, l => l.StartsWith("Play Games: leaderboard"));
 		Run("frames 15");
@@ -426,21 +436,24 @@ public class JobTests : GameTest
 		Assert.Contains(Find<MeshRenderer>("ColourCube").material.color, Find<cubecolourchange>("ColourCube").colour);
 		Assert.Equal(0f, Find<Animator>("Glow").speed);
 		var wind = Find<WindZone>("Snow");
-		var text = Find("FloatText").transform.position;
+		var text = Find("FloatText").transform;
+		var text_start = text.localPosition;
 		bool rose = false, fell = false;
+		float bob = 0;
 		for (int i = 0; i < 7200 && !fell; i++)
 		{
 			Engine.Frame();
-			rose |= wind.windMain > 0.6f;
-			fell |= rose && wind.windMain < 0.4f;
+			rose |= wind.windMain > 0.2f;
+			fell |= rose && wind.windMain < -0.05f;
+			bob = Math.Max(bob, Vector3.Distance(text_start, text.localPosition));
 		}
 		Assert.True(fell);
+		Assert.InRange(bob, 0.01f, 0.5f);
 		Assert.True(segment.position.y > -0.01f);
 		Assert.Equal(sparks, Find("Sparks").transform.position.y, 1);
 		var sky = Find<ShaderScript>("Sky");
 		float Near(Color[] palette) => palette.Min(c => Vector3.Distance(new Vector3(c.r, c.g, c.b), new Vector3(RenderSettings.fogColor.r, RenderSettings.fogColor.g, RenderSettings.fogColor.b)));
-		Assert.True(Near(sky.candybotcolours) < 0.1f);
-		Assert.NotEqual(text, Find("FloatText").transform.position);
+		Until(() => Near(sky.candybotcolours) < 0.1f, 600);
 		Until(() => Find<Animator>("Glow").speed == 1f, 600);
 		Assert.Equal(Quaternion.LookRotation(Find("Main Camera").transform.position - Find("Billboard").transform.position), Find("Billboard").transform.rotation);
 		Assert.NotEqual(Quaternion.identity, Find("SelectionSpin").transform.rotation);
@@ -461,6 +474,11 @@ public class JobTests : GameTest
 		Run("frames 60");
 		Assert.False(GameObject.Find("DeathParticleSystem(Clone)"));
 		Assert.True(Near(sky.ghostbotcolours) < 0.1f && Near(sky.candybotcolours) > 0.2f);
+		sky.colours = new[] { Color.red };
+		sky.topcolours = new Color[100];
+		UnityEngine.Object.Instantiate(sky.gameObject);
+		Run("frames 1");
+		Assert.DoesNotContain(log, l => l.Contains("IndexOutOfRange"));
 	}
 
 	[Fact]

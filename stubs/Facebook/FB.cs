@@ -60,7 +60,7 @@ namespace Facebook.Unity
 
 	public static class FB
 	{
-		// Who logs in next: the host and tests may name another user.
+		// Who logs in next: tests may name another user, or null for one who closes the dialog.
 		public static string StandInUserId = "1001";
 		static Dictionary<string, int> scores = new Dictionary<string, int>();
 
@@ -95,6 +95,11 @@ namespace Facebook.Unity
 
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
+			if (StandInUserId == null)
+			{
+				callback(new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" });
+				return;
+			}
 			AccessToken.CurrentAccessToken = new AccessToken
 			{
 				TokenString = "token-" + StandInUserId,

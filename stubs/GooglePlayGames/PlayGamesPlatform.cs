@@ -26,13 +26,19 @@ namespace GooglePlayGames
 	public class PlayGamesPlatform : ISocialPlatform, ILocalUser
 	{
 		static PlayGamesPlatform instance;
+		// Tests may make sign-in fail, as with no network.
+		public static bool StandInSignInFails;
 		public static bool DebugLogEnabled;
 		Dictionary<string, long> best = new Dictionary<string, long>();
 		bool authenticated;
 
 		static PlayGamesPlatform()
 		{
-			Engine.OnReset += () => instance = null;
+			Engine.OnReset += () =>
+			{
+				instance = null;
+				StandInSignInFails = false;
+			};
 		}
 
 		public static void InitializeInstance(PlayGamesClientConfiguration config)
@@ -57,9 +63,9 @@ namespace GooglePlayGames
 		{
 			Engine.later.Add(() =>
 			{
-				authenticated = true;
-				Debug.Log("Play Games: signed in");
-				callback(true);
+				authenticated = !StandInSignInFails;
+				Debug.Log(authenticated ? "Play Games: signed in" : "Play Games: sign-in failed");
+				callback(authenticated);
 			});
 		}
 

@@ -79,6 +79,7 @@ public class FacebookManager : MonoBehaviour{
 	void DisplayUsername(IResult result){
 		if(result.Error == null){
 			ProfileName = (""+result.ResultDictionary["first_name"]);
+			FBScript.instance.DealWithFBMenus(FB.IsLoggedIn);
 		}
 		else{
 			Debug.Log(result.Error);
@@ -88,6 +89,7 @@ public class FacebookManager : MonoBehaviour{
 	void DisplayProfilePic(IGraphResult result){
 		if(result.Texture != null){
 			ProfilePic = Sprite.Create(result.Texture, new Rect(0,0,128,128), new Vector2());
+			FBScript.instance.DealWithFBMenus(FB.IsLoggedIn);
 		}
 	}
 	

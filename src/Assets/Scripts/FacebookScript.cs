@@ -45,7 +45,7 @@ public class FBScript : MonoBehaviour {
 		
 	//Login with Read Permission
 	void AuthCallBack(IResult result){
-		if (result.Error != null) {
+		if (result.Error != null || result.Cancelled) {
 		} else {
 			var perms = AccessToken.CurrentAccessToken.Permissions;
 

@@ -19,6 +19,7 @@ public class ScoreManager : MonoBehaviour
 		else if (instance != this) 
 		{
 			Destroy (gameObject);
+			return;
 		}
 
 

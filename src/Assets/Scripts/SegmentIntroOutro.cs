@@ -30,7 +30,7 @@ public class SegmentIntroOutro : MonoBehaviour
 	//for deb
 	public int on_numb_pub;
 
-	void OnAwake()
+	void Awake()
 	{
 		if (GetComponent<MeshRenderer> ()) 
 		{

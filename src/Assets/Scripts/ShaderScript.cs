@@ -38,7 +38,7 @@ public class ShaderScript : MonoBehaviour
 		rend = GetComponent<Renderer>();
 
 		int rand1 = Random.Range (0, colours.Length);
-		int rand2 = Random.Range (0, topcolours.Length);
+		int rand2 = Random.Range (0, colours.Length);
 
 		currentColour = colours [rand2];
 		newColour = colours [rand1];

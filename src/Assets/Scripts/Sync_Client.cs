@@ -18,6 +18,7 @@ public class SyncClient : MonoBehaviour
     CognitoSyncManager sync_manager;
     CognitoAWSCredentials credentials;
     bool prev_logged_in;
+    string asked_token;
     GameObject sync_panel;
     bool overwrite_local_data = true;
 
@@ -96,7 +97,8 @@ public class SyncClient : MonoBehaviour
 
     void Update()
     {
-        if (!prev_logged_in && FB.IsLoggedIn) {
+        if (!prev_logged_in && FB.IsLoggedIn && asked_token != AccessToken.CurrentAccessToken.TokenString) {
+            asked_token = AccessToken.CurrentAccessToken.TokenString;
             FB.API("/me/permissions", HttpMethod.GET, AwakePermissionCheck);
         }
 	}
@@ -109,7 +111,7 @@ public class SyncClient : MonoBehaviour
 
         IDictionary dict = responseData as IDictionary;
 
-        if(dict.Contains("data")) {
+        if(dict != null && dict.Contains("data")) {
             foreach (IDictionary permission_dictionary in (List<object>)dict["data"]) {
                 if (permission_dictionary.Contains("permission")) {
                     if ((string)permission_dictionary["permission"] == "public_profile") {

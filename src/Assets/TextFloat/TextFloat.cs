@@ -14,7 +14,7 @@ public class TextFloat : MonoBehaviour {
 	void Update () {
         if (floatup) {
             timer -= Time.deltaTime;
-            transform.Translate(0, dist, Time.deltaTime);
+            transform.Translate(0, dist * Time.deltaTime, 0);
 
             if (timer < 0) {
                 floatup = false;
@@ -24,7 +24,7 @@ public class TextFloat : MonoBehaviour {
 
         if(!floatup) {
             timer1 -= Time.deltaTime;
-            transform.Translate(0, -dist, Time.deltaTime);
+            transform.Translate(0, -dist * Time.deltaTime, 0);
 
             if (timer1 < 0) {
                 floatup = true;

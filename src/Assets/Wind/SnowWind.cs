@@ -19,7 +19,7 @@ public class SnowWind : MonoBehaviour {
     IEnumerator ChangeSpeed() {
         while (true) {
             yield return new WaitForSeconds(Random.Range(1, 10));
-            target_speed = Random.Range(1, -1);
+            target_speed = Random.Range(1f, -1f);
         }
     }
 

@@ -16,7 +16,7 @@ public class FadeObstacle : MonoBehaviour {
 
     BoxCollider collider;
 
-    void OnAwake()
+    void Awake()
     {
         if (GetComponent<MeshRenderer>())
             renderer = GetComponent<MeshRenderer>();

@@ -615,22 +615,22 @@ public class GamePlayController : MonoBehaviour
 			model_name = "Character1";
 			break;
 		case 1:
-			model_name = "Character4";
-			break;
-		case 2:
-			model_name = "Character2";
-			break;
-		case 3:
 			model_name = "Character3";
 			break;
-		case 4:
-			model_name = "Character6";
+		case 2:
+			model_name = "Character4";
 			break;
-		case 5:
+		case 3:
+			model_name = "Character2";
+			break;
+		case 4:
 			model_name = "Character7";
 			break;
-		case 6:
+		case 5:
 			model_name = "Character5";
+			break;
+		case 6:
+			model_name = "Character6";
 			break;
 		case 7:
 			model_name = "CharacterChristmas";

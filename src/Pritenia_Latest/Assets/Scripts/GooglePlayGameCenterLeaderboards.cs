@@ -99,5 +99,11 @@ public class GooglePlayGameCenterLeaderboards: MonoBehaviour {
 
 			Social.ShowLeaderboardUI();
 		}
+		else
+		{
+			init = false;
+		}
+
+		called_coroutine = false;
 	}
 }
