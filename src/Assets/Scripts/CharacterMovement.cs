@@ -10,7 +10,7 @@ public class CharacterMovement : MonoBehaviour {
 	private float orig_rotate_speed;
 	private float distance_check = 0.1f;
 	private bool rotate_toward_target = true, can_move = true;
-	private static float speed_pr = 0, rotate_speed_pr = 0;
+	private static float current_speed = 0, current_rotate_speed = 0;
 	public bool left = true; // Moving in the left or right direction
 	public static bool boosting;
 	public Platform first;
@@ -49,8 +49,8 @@ public class CharacterMovement : MonoBehaviour {
 		stand_collider = GetComponent<SphereCollider> ();
 		orig_speed = speed;
 		orig_rotate_speed = rotate_speed;
-		speed_pr = speed;
-		rotate_speed_pr = rotate_speed;
+		current_speed = speed;
+		current_rotate_speed = rotate_speed;
 	}
 
 	private void OnEnable() {
@@ -163,11 +163,11 @@ public class CharacterMovement : MonoBehaviour {
 				target_forward = GetTarget (current.transform) - transform.localPosition;
 				target_forward.y = 0f;
 				if (target_forward != Vector3.zero) {
-					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation (target_forward), Time.deltaTime * rotate_speed_pr );
+					transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation (target_forward), Time.deltaTime * current_rotate_speed );
 				}
 			} else if (rotate) {
 				if (!jumped_in_air) {
-					transform.Rotate (Vector3.up * (rotate_speed_pr * Time.deltaTime));
+					transform.Rotate (Vector3.up * (current_rotate_speed * Time.deltaTime));
 				} else {
 					target_forward = GetTarget (current.transform) - transform.localPosition;
 					target_forward.y = 0f;
@@ -185,7 +185,7 @@ public class CharacterMovement : MonoBehaviour {
 					left = true;
 				}
 
-				transform.localPosition = Vector3.MoveTowards (transform.localPosition, target_pos, speed_pr * Time.deltaTime);
+				transform.localPosition = Vector3.MoveTowards (transform.localPosition, target_pos, current_speed * Time.deltaTime);
 			} else {
 				rotate_toward_target = false;
 				transform.rotation = Quaternion.Euler (new Vector3 (0f, 60f, 0f));
@@ -245,12 +245,12 @@ public class CharacterMovement : MonoBehaviour {
 			if (touching_ground) {
 				JustJump = true;
 				Jump();
-				SoundManager.instance.PlayPLayerSingle (jumpS,false);
+				SoundManager.instance.PlayPlayerSingle (jumpS,false);
 			} else if (!jumped_in_air) {
 				Jump ();
 				JustDoubleJump = true;
 				jumped_in_air = true;
-				SoundManager.instance.PlayPLayerSingle (jumpS,false);
+				SoundManager.instance.PlayPlayerSingle (jumpS,false);
 			}
 		}
 		//Apply a constraint and limit the velocity
@@ -388,8 +388,8 @@ public class CharacterMovement : MonoBehaviour {
 	}
 
 	public void StartSpeedBoost() {
-		speed_pr = orig_speed * 1.5f;
-		rotate_speed_pr = orig_rotate_speed * 1.5f;
+		current_speed = orig_speed * 1.5f;
+		current_rotate_speed = orig_rotate_speed * 1.5f;
 		boosting = true;
 		Debug.Log ("BOOST");
 		GamePlayController.instance.StartSpeedBoost ();
@@ -397,7 +397,7 @@ public class CharacterMovement : MonoBehaviour {
 
 	public void StopSpeedBoost() {
 		boosting = false;
-		speed_pr = orig_speed;
-		rotate_speed_pr = orig_rotate_speed;
+		current_speed = orig_speed;
+		current_rotate_speed = orig_rotate_speed;
 	}
 }

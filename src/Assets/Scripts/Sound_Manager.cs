@@ -53,7 +53,7 @@ public class SoundManager : MonoBehaviour {
 
     }
 
-    public void PlayPLayerSingle(AudioClip clip, bool randomize_pitch = false)
+    public void PlayPlayerSingle(AudioClip clip, bool randomize_pitch = false)
     {
 
         playerEfxSource.clip = clip;
