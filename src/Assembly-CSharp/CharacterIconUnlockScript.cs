@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 public class CharacterIconUnlockScript : MonoBehaviour 
 {
-	private CharacterButtonUIScript temp;
 	public RectTransform[] char_icons;
 	public Vector2 icon_offset;
 
@@ -24,8 +23,7 @@ public class CharacterIconUnlockScript : MonoBehaviour
 			if(this.transform.GetChild(i).GetComponent<CharacterButtonUIScript>())
 			{
 				//sort out character sprites
-				temp = this.transform.GetChild(i).GetComponent<CharacterButtonUIScript>();
-				SortIcon(temp.char_no, i);
+				SortIcon(this.transform.GetChild(i).GetComponent<CharacterButtonUIScript>().char_no, i);
 			}
 		}
 	}

@@ -189,7 +189,7 @@ public class CharacterMovement : MonoBehaviour {
 			} else {
 				rotate_toward_target = false;
 				transform.rotation = Quaternion.Euler (new Vector3 (0f, 60f, 0f));
-				transform.localPosition = GetTarget (first.transform.parent.transform);
+				transform.localPosition = GetTarget (first.transform.parent);
 			}
 
 			// Button controls

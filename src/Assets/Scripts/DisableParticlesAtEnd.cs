@@ -4,9 +4,7 @@ public class DisableParticlesAtEnd : MonoBehaviour {
 	private ParticleSystem particles;
 
 	public void SetColours(Color colour) {
-		var renderer = particles.GetComponent<Renderer> ();
-
-		renderer.material.color = colour;
+		particles.GetComponent<Renderer> ().material.color = colour;
 	}
 
 	private void Awake() {

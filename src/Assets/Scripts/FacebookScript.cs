@@ -36,10 +36,6 @@ public class FBScript : MonoBehaviour {
 	{
 		SoundManager.instance.PlaySingle (buttonPressS);
 
-		List<string> permissions = new List<string> ();
-		permissions.Add ("public_profile");
-		permissions.Add ("publish_actions");
-		permissions.Add ("user_friends");
 		FB.LogInWithReadPermissions(new List<string> { "public_profile"}, AuthCallBack);
 	}
 		

@@ -33,7 +33,6 @@ public class FadeObstacle : MonoBehaviour {
             if (objects[i].GetComponent<Renderer>().material.HasProperty("_Color"))
             {
                 var color = objects[i].GetComponent<Renderer>().material.color;
-                var col_alpha = color.a;
                 color.a = 0;
                 objects[i].GetComponent<Renderer>().material.color = new Color(color.r, color.g, color.b, color.a);
             }

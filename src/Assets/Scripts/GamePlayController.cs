@@ -512,12 +512,9 @@ public class GamePlayController : MonoBehaviour
 
 	public void UnlockCharacter(Model model)
 	{
-		UnlockedCharacter temp;
-
 		for (int i = 0; i < unlocked_characters.Count; i++)
 		{
-			temp = unlocked_characters[i];
-			if (temp.model_type == model)
+			if (unlocked_characters[i].model_type == model)
 			{
 				unlocked_characters[i].unlocked = true;
 			}

@@ -9,7 +9,7 @@ public class ObjectPooler
 	{
 		for (int i = 0; i < amount; i++)
 		{
-			GameObject temp = (GameObject)Object.Instantiate(obj);
+			GameObject temp = Object.Instantiate(obj);
 			temp.SetActive(false);
 			pooled_objects.Add(temp);
 		}

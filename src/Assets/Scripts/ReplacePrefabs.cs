@@ -32,8 +32,7 @@ public class ReplacePrefabs : MonoBehaviour
 		//Put all new prefabs in a list to be added after the scene is cleared of the old ones. This prevents old object references being lost
 		for (int A = 0; A < transform.childCount; A++) 
 		{
-			GameObject go = null;
-			go = transform.GetChild (A).gameObject;
+			GameObject go = transform.GetChild (A).gameObject;
 
 
 			if (transform.GetChild (A).name.Contains ("Stargate")) 

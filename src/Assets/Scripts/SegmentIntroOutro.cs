@@ -54,7 +54,6 @@ public class SegmentIntroOutro : MonoBehaviour
 			if (objects [A].GetComponent<Renderer> ().material.HasProperty ("_Color")) 
 			{
 				Color col = objects [A].GetComponent<Renderer> ().material.color;
-				float temp = col.a;
 				col.a = 0;
 				objects [A].GetComponent<Renderer> ().material.color = new Color (col.r, col.g, col.b, col.a);
 

@@ -58,7 +58,7 @@ public class SoundManager : MonoBehaviour {
 
         playerEfxSource.clip = clip;
         if (randomize_pitch) {
-            playerEfxSource.pitch = Random.Range(0.95f, 1.05f);
+            playerEfxSource.pitch = Random.Range(lowPitchRange, highPitchRange);
         }
         else {
             playerEfxSource.pitch = 1f;

@@ -105,11 +105,9 @@ public class SyncClient : MonoBehaviour
     
     void AwakePermissionCheck(IResult result)
     {
-        var responseObject = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-
         var responseData = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 
-        IDictionary dict = responseData as IDictionary;
+        IDictionary dict = responseData;
 
         if(dict != null && dict.Contains("data")) {
             foreach (IDictionary permission_dictionary in (List<object>)dict["data"]) {
