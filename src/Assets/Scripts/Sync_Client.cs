@@ -105,9 +105,7 @@ public class SyncClient : MonoBehaviour
     
     void AwakePermissionCheck(IResult result)
     {
-        var responseData = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
-
-        IDictionary dict = responseData;
+        IDictionary dict = Json.Deserialize(result.RawResult) as Dictionary<string, object>;
 
         if(dict != null && dict.Contains("data")) {
             foreach (IDictionary permission_dictionary in (List<object>)dict["data"]) {
